@@ -72,12 +72,13 @@ namespace FT.PaymentGateway
             hdUserId.Value = Request.QueryString["UserId"];
             // Index 0 stands for no product: the page's validateForm refuses it.
             cmbExchangesel.Items.Add("Select");
-            foreach (XmlElement product in ReadData().SelectNodes("//Product"))
+            XmlDocument data = ReadData();
+            foreach (XmlElement product in data.SelectNodes("//Product"))
             {
                 cmbExchangesel.Items.Add(new ListItem(product.GetAttribute("Name"), product.GetAttribute("Code")));
             }
 
-            XmlElement user = FindUser(hdUserId.Value);
+            XmlElement user = FindUser(data, hdUserId.Value);
             if (user != null)
             {
                 foreach (XmlElement account in user.SelectNodes("Account"))
@@ -108,7 +109,7 @@ namespace FT.PaymentGateway
                 return;
             }
 
-            XmlElement user = FindUser(hdUserId.Value);
+            XmlElement user = FindUser(ReadData(), hdUserId.Value);
             if (user == null || user.GetAttribute("Token") != txtOtp.Value)
             {
                 lblMessage.InnerText = "Invalid Password/Token";
@@ -131,9 +132,9 @@ namespace FT.PaymentGateway
             return data;
         }
 
-        private XmlElement FindUser(string userId)
+        private static XmlElement FindUser(XmlDocument data, string userId)
         {
-            foreach (XmlElement user in ReadData().SelectNodes("//User"))
+            foreach (XmlElement user in data.SelectNodes("//User"))
             {
                 if (user.GetAttribute("Id") == userId)
                 {
