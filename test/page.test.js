@@ -16,9 +16,9 @@ before(async () => {
 });
 after(() => browser.close());
 
-// Opens the page for the user: dialogs are collected in alerts and accepted or dismissed, and
+// Opens the page for the user with two banks: dialogs are collected in alerts and accepted or dismissed, and
 // posts counts the postbacks.
-async function open(query = '?UserId=C1001', accept = true) {
+async function open(accept = true) {
     const page = await browser.newPage();
     page.errors = [];
     page.alerts = [];
@@ -31,7 +31,7 @@ async function open(query = '?UserId=C1001', accept = true) {
         page.alerts.push(dialog.message());
         return accept ? dialog.accept() : dialog.dismiss();
     });
-    await page.goto(PAGE + query);
+    await page.goto(`${PAGE}?UserId=C1001`);
     return page;
 }
 
@@ -81,7 +81,7 @@ test('a transfer confirmed with the Password/Token is recorded, with the next id
 
 test('Clear empties the fields only when confirmed', async () => {
     for (const accept of [false, true]) {
-        const page = await open(undefined, accept);
+        const page = await open(accept);
         await fill(page, '10');
         await page.click('#cmdClear');
         assert.strictEqual(await page.inputValue('#txtAmount'), accept ? '' : '10');
