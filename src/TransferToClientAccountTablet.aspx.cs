@@ -175,7 +175,7 @@ namespace ASP
             // The client script runs first, and the postback happens only if Submit() returns
             // true.
             cmdSubmit.OnClientClick = "javascript:return Submit();";
-            cmdSubmit.Click += new EventHandler(cmdSubmit_Click);
+            cmdSubmit.Click += cmdSubmit_Click;
 
             cmdClear = new Button();
             cmdClear.ApplyStyleSheetSkin(this);
